@@ -19,11 +19,12 @@ namespace AppServerStub
         private object company;
 
         /// <summary>
-        /// Hosts the service on net.tcp://localhost:{port}/ and opens it.
+        /// Hosts serviceType, this class or one derived from it, on net.tcp://localhost:{port}/
+        /// and opens it.
         /// </summary>
-        public static ServiceHost Open(int port)
+        public static ServiceHost Open(Type serviceType, int port)
         {
-            ServiceHost host = new ServiceHost(typeof(AppServerService));
+            ServiceHost host = new ServiceHost(serviceType);
             host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/");
             ServiceDebugBehavior debug = host.Description.Behaviors.Find<ServiceDebugBehavior>();
             if (debug == null)

@@ -9,7 +9,7 @@ namespace AppServerStub
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8523;
-            AppServerService.Open(port);
+            AppServerService.Open(typeof(AppServerService), port);
             Console.WriteLine("Stand-in application server on net.tcp://localhost:" + port + "/");
             Thread.Sleep(Timeout.Infinite);
         }
