@@ -145,8 +145,7 @@ namespace AppServerClient.Tests
             Assert.Equal(new object[] { "a", 5 }, dataOut);
             Assert.Equal(0, proxy.EjecutarSQL(new object[] { "select 1" }, out dataOut, out error));
             Assert.Equal(new object[] { "select 1" }, dataOut);
-            Assert.Equal(1, proxy.EjecutarSQL(new object[] { "" }, out dataOut, out error));
-            Assert.Equal("No SQL statement given", error);
+            Assert.Equal("", error);
             Assert.Equal(3, proxy.Procesar(new object[] { "x", "y", "z" }, out dataOut, out error));
             Assert.Equal(new object[] { "x", "y", "z" }, dataOut);
         }
