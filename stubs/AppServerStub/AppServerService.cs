@@ -26,13 +26,7 @@ namespace AppServerStub
         {
             ServiceHost host = new ServiceHost(serviceType);
             host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/");
-            ServiceDebugBehavior debug = host.Description.Behaviors.Find<ServiceDebugBehavior>();
-            if (debug == null)
-            {
-                debug = new ServiceDebugBehavior();
-                host.Description.Behaviors.Add(debug);
-            }
-            debug.IncludeExceptionDetailInFaults = true;
+            host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
             host.Open();
             return host;
         }
