@@ -131,8 +131,12 @@ namespace AppServerClient
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
-            // Replaces the channel without closing the previous one. Only the newest channel is
-            // closed by Dispose.
+            // Aborts the previous channel, which after a failure is faulted or dead, before it is
+            // replaced. Dispose closes the newest one.
+            if (this.com != null)
+            {
+                ((System.ServiceModel.IClientChannel)this.com).Abort();
+            }
             this.com = new KactusDiscovery.ServiceWrapper<AppServerClient.ServiceReference.IAppServerService>(valueA, valueB).Channel;
         }
 
@@ -268,7 +272,7 @@ namespace AppServerClient
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            object result, aux, auxsterror;
+            object result, aux;
             
             try
             {
@@ -305,20 +309,10 @@ namespace AppServerClient
                     return aux;
                 }
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
-                // Same single retry as the communication-failure path. Here a timeout also leads
-                // to a reconnect, and the update is sent again.
-                this.InicializaServer();
-                auxsterror = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (auxsterror == null)
-                {
-                    return System.DBNull.Value;
-                }
-                else
-                {
-                    return auxsterror;
-                }
+                // A timeout is not retried: the server may already have applied the delta.
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + this.Message);
             }
             catch (System.Exception ex)
             {
@@ -363,9 +357,8 @@ namespace AppServerClient
             try
             {
                 result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
-                // After a successful call, Params is reset to an empty string. Any values the
-                // service wrote back into _Params are never copied to the caller.
-                Params = "";
+                // After a successful call, Params holds the values the service wrote back.
+                Params = _Params;
                 return result;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -378,14 +371,14 @@ namespace AppServerClient
                 // without being wrapped in a COMException.
                 this.InicializaServer();
                 result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
-                Params = "";
+                Params = _Params;
                 return result;
             }
             catch (TimeoutException)
             {
                 this.InicializaServer();
                 result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
-                Params = "";
+                Params = _Params;
                 return result;
             }
             catch (System.Exception ex)
@@ -741,16 +734,10 @@ namespace AppServerClient
                 pDataOUT = aux_err;
                 return result;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
-                // Same as the communication-failure path: a timeout also leads to a reconnect and
-                // a second run of the statement.
-                this.InicializaServer();
-                object[] aux = (object[])pDataIN;
-                object[] aux_tout;
-                int result = this.com.EjecutarSQL(aux, out aux_tout, out pStError);
-                pDataOUT = aux_tout;
-                return result;
+                // A timeout is not retried: the statement may already have run on the server.
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + this.Message);
             }
             catch (System.Exception ex)
             {

@@ -11,13 +11,40 @@ namespace AppServerClient.Tests
 {
     /// <summary>
     /// The stand-in service, recording what AS_GetRecords and AS_DataRequest receive so that a
-    /// test can see what reached the server.
+    /// test can see what reached the server. When DropReply is set, the next AS_ApplyUpdates or
+    /// EjecutarSQL runs, then drops the connection instead of replying; Ran counts those runs.
     /// </summary>
     public class RecordingService : AppServerService, IAppServerService
     {
         public static object[] ReceivedParams;
         public static string ReceivedCommandText;
         public static object[] ReceivedData;
+        public static bool DropReply;
+        public static int Ran;
+
+        private static void Dropping()
+        {
+            Ran++;
+            if (DropReply)
+            {
+                DropReply = false;
+                OperationContext.Current.Channel.Abort();
+            }
+        }
+
+        public new object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
+        {
+            object result = base.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+            Dropping();
+            return result;
+        }
+
+        public new int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
+        {
+            int result = base.EjecutarSQL(pDataIN, out pDataOUT, out pStError);
+            Dropping();
+            return result;
+        }
 
         public new object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
@@ -101,7 +128,7 @@ namespace AppServerClient.Tests
             Assert.Equal(1, recsOut);
             Assert.Equal(new object[] { "p" }, RecordingService.ReceivedParams);
             Assert.Equal("", RecordingService.ReceivedCommandText);
-            Assert.Equal("", parameters);
+            Assert.Equal(new object[] { "p" }, parameters);
         }
 
         [Fact]
@@ -114,6 +141,11 @@ namespace AppServerClient.Tests
             Assert.Equal(0, errorCount);
             object parameters = DBNull.Value;
             Assert.Equal(new byte[] { 1, 2 }, server.AS_GetRecords("ApplyUpdates", -1, out _, 0, "", ref parameters, ref ownerData));
+            // Under Mono a reply lost after the server ran the call fails as a timeout: not resent.
+            RecordingService.DropReply = true;
+            RecordingService.Ran = 0;
+            Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => server.AS_ApplyUpdates("ApplyUpdates", new byte[] { 3 }, 0, out errorCount, ref ownerData)).Message);
+            Assert.Equal(1, RecordingService.Ran);
         }
 
         [Fact]
@@ -148,6 +180,10 @@ namespace AppServerClient.Tests
             Assert.Equal("", error);
             Assert.Equal(3, proxy.Procesar(new object[] { "x", "y", "z" }, out dataOut, out error));
             Assert.Equal(new object[] { "x", "y", "z" }, dataOut);
+            RecordingService.DropReply = true;
+            RecordingService.Ran = 0;
+            Assert.EndsWith("  " + Inactivity, Assert.Throws<COMException>(() => proxy.EjecutarSQL(new object[] { "insert" }, out dataOut, out error)).Message);
+            Assert.Equal(1, RecordingService.Ran);
         }
 
         [Fact]
@@ -173,8 +209,6 @@ namespace AppServerClient.Tests
             this.RestartHost();
             object parameters = "";
             Assert.Equal("kept", proxy.AS_GetRecords("Reconnect", -1, out _, 0, "", ref parameters, ref ownerData));
-            this.RestartHost();
-            Assert.Equal(0, proxy.EjecutarSQL(new object[] { "select 1" }, out _, out _));
         }
 
         [Fact]
