@@ -12,7 +12,7 @@ namespace AppServerClient
         /// <summary>
         /// Sets the application server connection values.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
 
         /// <summary>
         /// Logs in a program and retrieves session data.
@@ -88,8 +88,8 @@ namespace AppServerClient
         /// Endpoint values kept by Set_Appserver so that InicializaServer can build a new channel
         /// after a failure.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
 
         /// <summary>
         /// Initializes a new instance of the AppServerProxy class.
@@ -108,7 +108,7 @@ namespace AppServerClient
             // Re-creates the channel from the last stored endpoint values before logging in again.
             // A faulted WCF session channel can't be reused, so the retry paths need this new
             // channel before they can call the server.
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_host, this.g_port);
             // Replays the login data saved by the last ProgramLogin call, so Set_Appserver and
             // ProgramLogin must both have run once before any retry path can reconnect. A result
             // of 1 is turned into a COM error carrying the server's text. A communication failure
@@ -127,17 +127,17 @@ namespace AppServerClient
         /// <summary>
         /// Sets the WCF service endpoint configuration.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_host = host;
+            this.g_port = port;
             // Aborts the previous channel, which after a failure is faulted or dead, before it is
             // replaced. Dispose closes the newest one.
             if (this.com != null)
             {
                 ((System.ServiceModel.IClientChannel)this.com).Abort();
             }
-            this.com = new KactusDiscovery.ServiceWrapper<AppServerClient.ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            this.com = new KactusDiscovery.ServiceWrapper<AppServerClient.ServiceReference.IAppServerService>(host, port).Channel;
         }
 
         /// <summary>

@@ -6,14 +6,13 @@ namespace KactusDiscovery
     public class ServiceWrapper<T>
     {
         /// <summary>
-        /// Opens a channel to net.tcp://{valueA}:{valueB}/, where valueA is the application
-        /// server's host name and valueB its port.
+        /// Opens a channel to net.tcp://{host}:{port}/, the application server's endpoint.
         /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
             System.ServiceModel.ChannelFactory<T> factory = new System.ServiceModel.ChannelFactory<T>(
                 new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.None),
-                new System.ServiceModel.EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+                new System.ServiceModel.EndpointAddress("net.tcp://" + host + ":" + port + "/"));
             this.Channel = factory.CreateChannel();
         }
 
