@@ -181,9 +181,8 @@ namespace AppServerClient
                 // Saves the input before the call so that InicializaServer can log in again with
                 // the same data. This happens even when the cast or the call below fails.
                 this.g_data_in = p_data_in;
-                object[] aux_p_data_in = (object[])p_data_in;
                 object[] aux_p_data_out;
-                int result = this.com.ProgramLogin(aux_p_data_in, out aux_p_data_out, out p_txtError);
+                int result = this.com.ProgramLogin((object[])p_data_in, out aux_p_data_out, out p_txtError);
                 p_data_out = aux_p_data_out;
                 return result;
             }
@@ -272,7 +271,7 @@ namespace AppServerClient
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            object result, aux;
+            object result;
             
             try
             {
@@ -299,14 +298,14 @@ namespace AppServerClient
                 // not a COMException. Delta is sent a second time, and the first attempt may
                 // already have reached the server.
                 this.InicializaServer();
-                aux = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (aux == null)
+                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null)
                 {
                     return System.DBNull.Value;
                 }
                 else
                 {
-                    return aux;
+                    return result;
                 }
             }
             catch (TimeoutException ex)
@@ -617,10 +616,9 @@ namespace AppServerClient
             {
                 // The input must be an object array. Any other type fails the cast and ends up in
                 // the general catch below.
-                object[] aux_p_data_in = (object[])pArrPrograma;
                 object[] aux_p_data_out;
                 
-                this.com.BuscarPathProgramaArreglo(aux_p_data_in, pStParams, pStTipUsua, pStCodUsua, out aux_p_data_out);
+                this.com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out aux_p_data_out);
                 pDataOUT = aux_p_data_out;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -650,9 +648,7 @@ namespace AppServerClient
             {
                 // The input must be an object array. A failed cast is reported through the general
                 // catch below.
-                object[] aux_p_data_in = (object[])pDataIN;
-                int result = this.com.GenerarRMT(aux_p_data_in);
-                return result;
+                return this.com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -681,8 +677,7 @@ namespace AppServerClient
             {
                 // The input must be an object array. A failed cast is reported through the general
                 // catch below.
-                object[] aux_p_data_in = (object[])pDataIN;
-                this.com.AsignaEmpresa(aux_p_data_in);
+                this.com.AsignaEmpresa((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -711,10 +706,9 @@ namespace AppServerClient
             {
                 // The input must be an object array. A failed cast is reported through the general
                 // catch below.
-                object[] aux = (object[])pDataIN;
                 object[] aux_p_data_out;
                 
-                int result = this.com.EjecutarSQL(aux, out aux_p_data_out, out pStError);
+                int result = this.com.EjecutarSQL((object[])pDataIN, out aux_p_data_out, out pStError);
                 pDataOUT = aux_p_data_out;
                 return result;
             }
@@ -728,10 +722,9 @@ namespace AppServerClient
                 // already have run on the server during the first attempt. Exceptions from the
                 // retry are not wrapped.
                 this.InicializaServer();
-                object[] aux = (object[])pDataIN;
-                object[] aux_err;
-                int result = this.com.EjecutarSQL(aux, out aux_err, out pStError);
-                pDataOUT = aux_err;
+                object[] aux_p_data_out;
+                int result = this.com.EjecutarSQL((object[])pDataIN, out aux_p_data_out, out pStError);
+                pDataOUT = aux_p_data_out;
                 return result;
             }
             catch (TimeoutException ex)
@@ -752,10 +745,9 @@ namespace AppServerClient
         {
             try
             {
-                object[] aux = (object[])pDataIn;
                 object[] aux_p_data_out;
                 
-                int result = this.com.Procesar(aux, out aux_p_data_out, out pStError);
+                int result = this.com.Procesar((object[])pDataIn, out aux_p_data_out, out pStError);
                 pDataOut = aux_p_data_out;
                 return result;
             }
