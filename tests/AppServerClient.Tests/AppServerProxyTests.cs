@@ -22,7 +22,7 @@ namespace AppServerClient.Tests
         public static bool DropReply;
         public static int Ran;
 
-        private static void Dropping()
+        private static void AfterRun()
         {
             Ran++;
             if (DropReply)
@@ -35,14 +35,14 @@ namespace AppServerClient.Tests
         public new object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             object result = base.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-            Dropping();
+            AfterRun();
             return result;
         }
 
         public new int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
             int result = base.EjecutarSQL(pDataIN, out pDataOUT, out pStError);
-            Dropping();
+            AfterRun();
             return result;
         }
 
